@@ -299,14 +299,14 @@ namespace ObbeLia
         #region Methods
 
 
-        static ProductType _productType = ProductType.NONE;
+        static ProductType _productType = ProductType.INVALID;
 
         static ProductType ProductType
         {
 
             get
             {
-                if (_productType == ProductType.NONE)
+                if (_productType == ProductType.INVALID)
                     throw new Exception("Invalid product Type");
 
 
