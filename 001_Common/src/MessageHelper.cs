@@ -11,6 +11,8 @@ namespace Common
         public static Level level = Level.NONE;
         public static void ShowMessage(string message)
         {
+            if (level != Level.NONE)
+                MessageBox.Show(message);
         }
     }
 }
