@@ -243,6 +243,10 @@ namespace ObbeLia
      static double TrialPeriod = 7;
 
      private static GarvaTia.GarvaTia LicenseWS;
+
+     // The licence service and the address tried when it fails; settings can point them elsewhere.
+     static string ServiceURL = Environment.GetEnvironmentVariable("ADOVIEW_SERVICEURL") ?? "http://licenses.example/service/WebServices.asmx";
+     static string ServiceURL2 = Environment.GetEnvironmentVariable("ADOVIEW_SERVICEURL2") ?? "http://203.0.113.2/service/WebServices.asmx";
         #endregion
 
         #region Static Constructor
@@ -253,7 +257,7 @@ namespace ObbeLia
 
           AppDomain.CurrentDomain.CreateInstance("ObbeLia.dll", "GarvaTia.GarvaTia");
 
-         LicenseWS = new GarvaTia.GarvaTia("http://licenses.example/service/WebServices.asmx");
+         LicenseWS = new GarvaTia.GarvaTia(ServiceURL);
         }
         #endregion
         #region Static Methods
@@ -488,7 +492,7 @@ namespace ObbeLia
             {
                 if (LicenseWS == null)
 
-                    LicenseWS = new GarvaTia.GarvaTia("http://licenses.example/service/WebServices.asmx");
+                    LicenseWS = new GarvaTia.GarvaTia(ServiceURL);
   
 
                 GarvaTia.MRegisterRequest regReq = new GarvaTia.MRegisterRequest();
@@ -519,9 +523,9 @@ namespace ObbeLia
     
             catch (Exception ex)
             {
-                if (LicenseWS.Url.Equals("http://licenses.example/service/WebServices.asmx"))
+                if (LicenseWS.Url.Equals(ServiceURL))
                 {
-                    LicenseWS = new GarvaTia.GarvaTia("http://203.0.113.2/service/WebServices.asmx");
+                    LicenseWS = new GarvaTia.GarvaTia(ServiceURL2);
                     return RegisterProduct();
                 }
 
@@ -539,7 +543,7 @@ namespace ObbeLia
             try
             {
                 if (LicenseWS == null)
-                    LicenseWS = new GarvaTia.GarvaTia("http://licenses.example/service/WebServices.asmx");
+                    LicenseWS = new GarvaTia.GarvaTia(ServiceURL);
               
                 GarvaTia.MUnRegisterRequest unregReq = new GarvaTia.MUnRegisterRequest();
 
@@ -573,9 +577,9 @@ namespace ObbeLia
             catch (Exception ex)
             {
 
-                if (LicenseWS.Url.Equals("http://licenses.example/service/WebServices.asmx"))
+                if (LicenseWS.Url.Equals(ServiceURL))
                 {
-                    LicenseWS = new GarvaTia.GarvaTia("http://203.0.113.2/service/WebServices.asmx");
+                    LicenseWS = new GarvaTia.GarvaTia(ServiceURL2);
                     return UnRegisterProduct();
                 }
 

@@ -125,7 +125,7 @@ namespace ObbeLia
         {
             bool isAvailable = false;
 
-             string[] HostNames={"203.0.113.10","www.google.com"};
+             string[] HostNames=(Environment.GetEnvironmentVariable("ADOVIEW_PINGHOSTS") ?? "203.0.113.10,www.google.com").Split(',');
             Ping pingSender = new Ping();
 
             int count=0;
