@@ -21,7 +21,6 @@ namespace SE.Halligang.CsXmpToolkit
     [Flags]
     public enum OpenFlags
     {
-        None = 0,
         OpenOnlyXmp = 1,
         OpenUseSmartHandler = 2,
         OpenUsePacketScanning = 4
