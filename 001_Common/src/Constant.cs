@@ -9,7 +9,7 @@ namespace Common
         /// <summary>
         /// A custom DateTime format pattern; anything parsed with it must use the same pattern.
         /// </summary>
-        public const string Format = "ddMMyyyyHHMMdd";
+        public const string Format = "ddMMyyyyHHmmss";
         /// <summary>
         /// The main licensing web service. ServiceURL2 below is a second endpoint on a private
         /// network address.

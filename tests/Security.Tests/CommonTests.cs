@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Globalization;
 using System.IO;
 using Common;
 using Xunit;
@@ -38,6 +39,15 @@ namespace Security.Tests
             Assert.Equal("", invalid.PRODUCTCODE);
             Assert.Equal(0, invalid.PRODUCTID);
             Assert.Equal("", invalid.PRODUCTDESC);
+        }
+
+        [Fact]
+        public void TimestampPatternKeepsTheTimeOfDay()
+        {
+            DateTime stamp = new DateTime(2024, 3, 1, 10, 20, 30);
+            string text = stamp.ToString(Constant.Format, CultureInfo.InvariantCulture);
+            Assert.Equal("01032024102030", text);
+            Assert.Equal(stamp, DateTime.ParseExact(text, Constant.Format, CultureInfo.InvariantCulture));
         }
 
         [Fact]
