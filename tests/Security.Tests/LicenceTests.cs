@@ -83,9 +83,9 @@ namespace Security.Tests
         {
             foreach (EncryptionManager.EncryptDecryptEnum algorithm in Enum.GetValues(typeof(EncryptionManager.EncryptDecryptEnum)))
             {
-                string secret = new EncryptionManager(algorithm).Encrypting("licence text 123");
-                Assert.NotEqual("licence text 123", secret);
-                Assert.Equal("licence text 123", new EncryptionManager(algorithm).Decrypting(secret));
+                string secret = new EncryptionManager(algorithm).Encrypting("licence text 123 für Zürich");
+                Assert.NotEqual("licence text 123 für Zürich", secret);
+                Assert.Equal("licence text 123 für Zürich", new EncryptionManager(algorithm).Decrypting(secret));
             }
             Assert.Equal("", new EncryptionManager().Decrypting("not base64!"));
         }

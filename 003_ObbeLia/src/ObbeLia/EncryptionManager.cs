@@ -106,7 +106,7 @@ namespace ObbeLia
             {
                 string key = "changeme";
                 //Get the bytes for the source data
-                byte[] bIn = ASCIIEncoding.ASCII.GetBytes(Source);
+                byte[] bIn = Encoding.UTF8.GetBytes(Source);
 
                 //Create memorystream for the destination data
                 MemoryStream mStream = new MemoryStream();
