@@ -136,9 +136,17 @@ namespace ObbeLia
             {
             for (int i = 0; i < HostNames.Length;i++)
             {
-            PingReply reply = pingSender.Send(HostNames[i],100);
+            PingReply reply = null;
+            try
+            {
+                reply = pingSender.Send(HostNames[i],100);
+            }
+            catch(Exception e)
+            {
+                MessageHelper.ShowMessage(e.ToString());
+            }
 
-            if(reply.Status!=IPStatus.Success)
+            if(reply == null || reply.Status!=IPStatus.Success)
                 {
                             count++;
                 }
@@ -161,7 +169,7 @@ namespace ObbeLia
                 MessageHelper.ShowMessage(e.ToString());
             }
           
-          
+            pingSender.Dispose();
            
             return isAvailable;
 
