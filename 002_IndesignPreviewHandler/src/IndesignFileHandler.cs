@@ -107,17 +107,19 @@ namespace IndesignPreviewHandler
         }
 
         /// <summary>
-        /// For .idml the path is swapped for the extracted metadata file, so later steps, including
-        /// the name and size, refer to that file.
+        /// For .idml the path is swapped for the extracted metadata file, so later steps refer to
+        /// that file; the name and size stay those of the document itself.
         /// </summary>
         private void ReadIndesignFileSettings(String filePath)
         {
+            string documentPath = filePath;
             //check is it zip type
             CheckforIndesignCompressedFile(ref filePath);
             // Terminate runs only when both Initialize calls succeed, keeping the calls paired.
             if (XmpCore.Initialize() && XmpFiles.Initialize())
             {
-
+                try
+                {
                 using (XmpFiles xmp = new XmpFiles(filePath, FileFormat.Unknown, OpenFlags.OpenOnlyXmp | OpenFlags.OpenUseSmartHandler | OpenFlags.OpenUsePacketScanning))
                 {
                     using (XmpCore xmpCore = new XmpCore())
@@ -135,7 +137,7 @@ namespace IndesignPreviewHandler
                                 indesignFileInfo = GetFileInfo(xmpCore);
                                 // Called after GetFileInfo because it writes into indesignFileInfo
                                 // and would fail on null before it.
-                                SetFileNameAndSize(filePath);
+                                SetFileNameAndSize(documentPath);
                             }
                         }
                         catch (Exception )
@@ -146,8 +148,12 @@ namespace IndesignPreviewHandler
 
                     xmp.Dispose();
                 }
-                XmpFiles.Terminate();
-                XmpCore.Terminate();
+                }
+                finally
+                {
+                    XmpFiles.Terminate();
+                    XmpCore.Terminate();
+                }
             }
         }
 
@@ -176,8 +182,8 @@ namespace IndesignPreviewHandler
                     if (System.IO.File.Exists(destPath))
                         System.IO.File.Delete(destPath);
 
-                    // If the archive has no META-INF/metadata.xml entry, UnzipXMPDATA still
-                    // returns true but no file is written.
+                    // If the archive has no META-INF/metadata.xml entry, UnzipXMPDATA returns
+                    // false and no file is written.
                     if (UnzipXMPDATA(filePath, destPath))
                     {
                         filePath = destPath; return true;
@@ -228,13 +234,12 @@ namespace IndesignPreviewHandler
                                     }
                                 }
                             }
+                            bflag = true;
                             break;
 
                         }
                     }
                 }
-                // Set even when no matching entry was found; false comes only from an exception.
-                bflag = true;
             }
             catch (Exception)
             {

@@ -91,12 +91,15 @@ namespace Security.Tests
         [Fact]
         public void IdmlPackageGivesTheSameFromItsMetadata()
         {
-            IndesignFileHandler idml = Load(SampleDocument.WriteIdml(SampleDocument.Xmp()));
+            string path = SampleDocument.WriteIdml(SampleDocument.Xmp());
+            IndesignFileHandler idml = Load(path);
             Assert.Equal(new[] { 1, 2 }, idml.PreviewList.Select(p => p.PageNumber));
             Assert.Equal(new[] { "MinionPro-Regular", "Arial-BoldMT" }, idml.FontList.Select(f => f.fontName));
             Assert.Equal(new[] { "Sky", "Ink" }, idml.ColorList.Select(c => c.swatchName));
             Assert.Equal(new[] { "/links/photo.jpg", "/links/logo.ai" }, idml.LinksList.Select(l => l.LocalPath));
             Assert.Equal("Adobe InDesign 19.0 (Windows)", idml.IndesignFileInfo.CreatorTool);
+            Assert.Equal(Path.GetFileName(path), idml.IndesignFileInfo.fileName);
+            Assert.Equal((new FileInfo(path).Length / 1048576.0f) + " MB", idml.IndesignFileInfo.size);
         }
 
         [Fact]
