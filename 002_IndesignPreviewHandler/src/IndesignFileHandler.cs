@@ -253,7 +253,7 @@ namespace IndesignPreviewHandler
         /// </summary>
         private List<FullView> GetAllPreviews(XmpCore xmpCore)
         {
-            List<FullView> lstOfTGVersionPreviews = new List<FullView>();
+            List<FullView> lstpreviewList = new List<FullView>();
             FullView preview = null;
             try
             {
@@ -270,7 +270,7 @@ namespace IndesignPreviewHandler
                     //for Adobe Document property name is Thumbnails
                     iter = new XmpIterator(xmpCore, xapNS, "Thumbnails", IteratorMode.JustChildren);
                     if (!iter.Next(out schemaNS, out propName, out propValue, out options))
-                        return lstOfTGVersionPreviews;
+                        return lstpreviewList;
                 }
                 do
                 {
@@ -303,16 +303,16 @@ namespace IndesignPreviewHandler
                             preview.Height = Convert.ToInt32(propValue);
                     }
                     if (preview != null)
-                        lstOfTGVersionPreviews.Add(preview);
+                        lstpreviewList.Add(preview);
 
                 } while (iter.Next(out schemaNS, out propName, out propValue, out options));
             }           
              catch (Exception)
             {
-                lstOfTGVersionPreviews.Clear();
+                lstpreviewList.Clear();
             }
 
-            return lstOfTGVersionPreviews;
+            return lstpreviewList;
         }
 
         #endregion
@@ -348,7 +348,7 @@ namespace IndesignPreviewHandler
 
                                 // Keeps the first match only, since a later property may also
                                 // contain "fontName" in its path.
-                                if (propName.Contains("fontName") && !(indesignFont.fontName != null))
+                                if (propName.Contains("fontName") && indesignFont.fontName == null)
                                     indesignFont.fontName = propValue;
                                 if (propName.Contains("fontFamily"))
                                     indesignFont.fontFamily = propValue;
