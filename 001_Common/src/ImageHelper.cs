@@ -45,8 +45,7 @@ namespace Common
         /// </summary>
         public static byte[] GetBitmapImageSource(string propValue)
         {
-            byte[] b = System.Convert.FromBase64String(propValue);
-            return b;
+            return System.Convert.FromBase64String(propValue);
         }
 
         public static BitmapImage GetBitmapImage(byte[] buffer)
@@ -87,8 +86,7 @@ namespace Common
             String Hexa = "0123456789ABCDEF";
             // The high digit comes from the value divided by 16 and the low digit from the value
             // mod 16.
-            string VCode = Hexa.Substring((_Code - _Code % 16) / 16, 1) + Hexa.Substring(_Code % 16, 1);
-            return VCode;
+            return Hexa.Substring((_Code - _Code % 16) / 16, 1) + Hexa.Substring(_Code % 16, 1);
         }
     }
 }
